@@ -65,25 +65,24 @@ public class FadeCtrl : MonoBehaviour {
 						thisButton.interactable = true;
 					}
 				}
-			} else {
-				// While blinking only the child Text and Image flash; this object's own graphic
-				// keeps its colour.
-				if (blink < 0) {
-					if (thisImage != null) {
-						// srcAlpha scales the fade so an image that starts half transparent never
-						// rises above that alpha.
-						thisImage.color = new Color(red, green, blue, fade * srcAlpha);
-					}
-					if (thisText != null) {
-						thisText.color = new Color(red, green, blue, fade * srcAlpha);
-					}
+			}
+			// While blinking only the child Text and Image flash; this object's own graphic
+			// keeps its colour. Applied after the clamp, so each fade ends at 0 or full.
+			if (blink < 0) {
+				if (thisImage != null) {
+					// srcAlpha scales the fade so an image that starts half transparent never
+					// rises above that alpha.
+					thisImage.color = new Color(red, green, blue, fade * srcAlpha);
 				}
-				if (childText != null) {
-					childText.color = new Color(red, green, blue, fade);
+				if (thisText != null) {
+					thisText.color = new Color(red, green, blue, fade * srcAlpha);
 				}
-				if (childImage != null) {
-					childImage.color = new Color(red, green, blue, fade);
-				}
+			}
+			if (childText != null) {
+				childText.color = new Color(red, green, blue, fade);
+			}
+			if (childImage != null) {
+				childImage.color = new Color(red, green, blue, fade);
 			}
 		}
 	}
