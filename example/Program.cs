@@ -87,7 +87,7 @@ public static class Program {
 		Canvas canvas = UnityEngine.Object.FindObjectsOfType<Canvas>()[0];
 		screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "screen: {0}x{1}, canvas scale {2}", Screen.width, Screen.height, canvas.scaleFactor));
 		Transform rodTilt = GameObject.Find("rodTilt").transform;
-		screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "rod: tilt {0:F0}, swing {1:F0}, hari {2}",
+		screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "rod: tilt {0}, swing {1}, hari {2}",
 			Signed(rodTilt.rotation.eulerAngles.x), Signed(rodTilt.parent.rotation.eulerAngles.y), GameObject.Find("hari").transform.position));
 		foreach (Graphic graphic in UnityEngine.Object.FindObjectsOfType<Graphic>()) {
 			string value = graphic is Text text ? text.text : (graphic as Image).sprite?.name;
@@ -102,7 +102,8 @@ public static class Program {
 		return float.Parse(word, CultureInfo.InvariantCulture);
 	}
 
+	/// <summary>Whole degrees in -180..180.</summary>
 	static float Signed(float degrees) {
-		return degrees > 180f ? degrees - 360f : degrees;
+		return MathF.Round(degrees > 180f ? degrees - 360f : degrees) + 0f;
 	}
 }

@@ -20,7 +20,7 @@ namespace UnityEngine {
 		public float radius = 0.5f;
 	}
 
-	public enum ConfigurableJointMotion { Locked, Limited, Free }
+	public enum ConfigurableJointMotion { Locked, Free }
 
 	public class ConfigurableJoint : Component {
 		public ConfigurableJointMotion xMotion = ConfigurableJointMotion.Free;

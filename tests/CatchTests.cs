@@ -44,14 +44,13 @@ public class CatchTests : SceneTest {
 	[Fact]
 	public void WhenTheClockRunsOutTheResultShowsThenTheTitleComesBackWithFreshFish() {
 		StartRound();
-		Do("key UpArrow 20");
 		FishScript[] round = Object.FindObjectsOfType<FishScript>();
 		string screen = Do("wait 299");
 		Assert.Contains("labelImage: timeup", screen);
 		Assert.Contains("startText: Again", screen);
 		Assert.Contains("timeText: 0:00", screen);
 		Assert.Contains("DirectTap makeIconVisible(True)", Output());
-		Assert.Equal(7, Dips(GameObject.Find("timeText").GetComponent<Text>(), 200));
+		Assert.Equal(8, Dips(GameObject.Find("timeText").GetComponent<Text>(), 200));
 		Assert.Contains("labelImage", Do("wait 9.5"));
 		Assert.DoesNotContain("labelImage", Do("wait 1"));
 		screen = Do("wait 1");
@@ -63,7 +62,7 @@ public class CatchTests : SceneTest {
 	[Fact]
 	public void AllFifteenCaughtShowsTheCompleteLabelAtOnceAndAgainStartsANewRound() {
 		StartRound();
-		Do("key UpArrow 20");
+		Do("key DownArrow 5");
 		foreach (FishScript fish in Object.FindObjectsOfType<FishScript>()) {
 			fish.LimitBrake = true;
 			fish.transform.position = new Vector3(-3f, 0f, 0f);
