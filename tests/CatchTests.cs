@@ -1,16 +1,11 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>Catching fish, the round's end and the fish's own motion, in the example's scene.</summary>
 public class CatchTests : SceneTest {
-
-	static Text FishText() {
-		return GameObject.Find("fishText").GetComponent<Text>();
-	}
 
 	[Fact]
 	public void HariCatchesAFishThatCountsOncePastTheEdgeAndIsLetGoThere() {
@@ -20,19 +15,19 @@ public class CatchTests : SceneTest {
 		Assert.NotNull(fish.GetComponent<ConfigurableJoint>());
 		Assert.Contains("sound fish", Output());
 		Do("key LeftArrow 9");
-		Assert.Equal("1", FishText().text);
+		Assert.Equal("1", TextOf("fishText").text);
 		Assert.Contains("sound catch", Output());
 		Do("key RightArrow 9");
-		Assert.Equal("0", FishText().text);
+		Assert.Equal("0", TextOf("fishText").text);
 		Do("key LeftArrow 15");
-		Assert.Equal("1", FishText().text);
+		Assert.Equal("1", TextOf("fishText").text);
 		Assert.NotNull(fish.GetComponent<ConfigurableJoint>());
 		Do("key RightArrow 15", "wait 2");
-		Assert.Equal("0", FishText().text);
+		Assert.Equal("0", TextOf("fishText").text);
 		Input.SetKey(KeyCode.LeftArrow, true);
-		Assert.Equal(3, Dips(FishText(), 100));
+		Assert.Equal(3, Dips(TextOf("fishText"), 100));
 		Input.SetKey(KeyCode.LeftArrow, false);
-		Assert.Equal("1", FishText().text);
+		Assert.Equal("1", TextOf("fishText").text);
 		Assert.Null(fish.GetComponent<ConfigurableJoint>());
 		Assert.InRange(fish.transform.position.x, -3f, -2.8f);
 		Do("key RightArrow 34");
@@ -50,7 +45,7 @@ public class CatchTests : SceneTest {
 		Assert.Contains("startText: Again", screen);
 		Assert.Contains("timeText: 0:00", screen);
 		Assert.Contains("DirectTap makeIconVisible(True)", Output());
-		Assert.Equal(8, Dips(GameObject.Find("timeText").GetComponent<Text>(), 200));
+		Assert.Equal(8, Dips(TextOf("timeText"), 200));
 		Assert.Contains("labelImage", Do("wait 9.5"));
 		Assert.DoesNotContain("labelImage", Do("wait 1"));
 		screen = Do("wait 1");

@@ -37,10 +37,10 @@ public class GameTests : SceneTest {
 		string screen = Do("wait 1", "click startButton");
 		Assert.Contains("fishText: 0", screen);
 		Assert.Contains("DirectTap makeIconVisible(False)", Output());
-		var clock = new System.Collections.Generic.List<string> { GameObject.Find("timeText").GetComponent<UnityEngine.UI.Text>().text };
+		var clock = new System.Collections.Generic.List<string> { TextOf("timeText").text };
 		for (int frame = 0; frame < 100; frame++) {
 			Program.Run(1);
-			clock.Add(GameObject.Find("timeText").GetComponent<UnityEngine.UI.Text>().text);
+			clock.Add(TextOf("timeText").text);
 		}
 		Assert.Equal(new[] { "4 59", "4:59", "4 58", "4:58", "4 57" }, clock.Distinct());
 		Assert.Equal(25, clock.Count(time => time == "4:59"));
@@ -79,13 +79,14 @@ public class GameTests : SceneTest {
 		string screen = Do("key Escape 1");
 		Assert.Contains("labelImage: pause", screen);
 		Assert.Contains("DirectTap makeIconVisible(True)", Output());
-		string before = string.Join(" ", moving.Select(t => t.position + " " + t.rotation.eulerAngles));
+		string Poses() => string.Join(" ", moving.Select(t => t.position + " " + t.rotation.eulerAngles));
+		string before = Poses();
 		screen = Do("wait 1");
 		Assert.Contains("startText: Resume", screen);
-		Assert.Equal(before, string.Join(" ", moving.Select(t => t.position + " " + t.rotation.eulerAngles)));
+		Assert.Equal(before, Poses());
 		Do("click pauseButton", "wait 1");
 		Assert.Equal(0.1f, fish.rigidbody.velocity.x);
-		Assert.NotEqual(before, string.Join(" ", moving.Select(t => t.position + " " + t.rotation.eulerAngles)));
+		Assert.NotEqual(before, Poses());
 		Assert.Contains("labelImage: pause", Do("click pauseButton", "wait 1"));
 		Assert.DoesNotContain("labelImage", Do("click startButton", "wait 1"));
 	}

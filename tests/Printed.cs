@@ -74,6 +74,10 @@ public abstract class SceneTest : Printed {
 		return y > 180f ? y - 360f : y;
 	}
 
+	protected static Text TextOf(string name) {
+		return GameObject.Find(name).GetComponent<Text>();
+	}
+
 	protected static string StartRound() {
 		return Do("wait 1", "click startButton", "wait 1");
 	}
