@@ -192,13 +192,13 @@ namespace UnityEngine {
 				again = waking.Count + starting.Count > 0;
 			}
 			Send(Behaviours(b => b.started), "FixedUpdate");
-			Physics.Step(objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList());
+			Physics.Step(Object.FindObjectsOfType<Component>().ToList());
 			Send(Behaviours(b => b.started), "Update");
 			Input.EndFrame();
 		}
 
 		static List<MonoBehaviour> Behaviours(Func<MonoBehaviour, bool> which) {
-			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(which).ToList();
+			return Object.FindObjectsOfType<MonoBehaviour>().Where(which).ToList();
 		}
 
 		static void Send(List<MonoBehaviour> behaviours, string methodName) {
