@@ -560,12 +560,13 @@ public class DirectTapPluginAndroid : MonoBehaviour {
     public void DirectTapListenerOnShowNotPossibleOnFinish(string cause) {
         Debug.Log("DIRECTTAP_UNITY Wrapper called onShowNotPossible in finish context : cause [" + cause + "]");
         if (onShowNotPossible != null) {
+            int code = ShowErrorNoApplication;
             try {
-                onShowNotPossible(Convert.ToInt32(cause));
+                code = Convert.ToInt32(cause);
             } catch (Exception) {
                 Debug.Log("DIRECTTAP_UNITY Wrapper sends an incorrect cause [" + cause + "]");
-                onShowNotPossible(ShowErrorNoApplication);
             }
+            onShowNotPossible(code);
         }
         // The default is to quit, so without a predicate, or if the cause fails to parse, the
         // application exits after a failed finish screen.
@@ -587,24 +588,26 @@ public class DirectTapPluginAndroid : MonoBehaviour {
     /// </summary>
     public void DirectTapListenerOnShowNotPossible(string cause) {
         if (onShowNotPossible != null) {
+            int code = ShowErrorNoApplication;
             try {
-                onShowNotPossible(Convert.ToInt32(cause));
+                code = Convert.ToInt32(cause);
             } catch (Exception) {
                 Debug.Log("DIRECTTAP_UNITY Wrapper sends an incorrect cause [" + cause + "]");
-                onShowNotPossible(ShowErrorNoApplication);
             }
+            onShowNotPossible(code);
         }
     }
 
     public void DirectTapListenerOnDismiss(string cause) {
         if (onDismiss != null) {
+            int code = DismissCloseButton;
             try {
-                onDismiss(Convert.ToInt32(cause));
+                code = Convert.ToInt32(cause);
             } catch (Exception) {
                 Debug.Log("DIRECTTAP_UNITY Wrapper sends an incorrect cause [" + cause + "]");
                 // An unparsable dismiss cause is reported as if the close button had been pressed.
-                onDismiss(DismissCloseButton);
             }
+            onDismiss(code);
         }
     }
 
@@ -627,13 +630,14 @@ public class DirectTapPluginAndroid : MonoBehaviour {
 
     public void DirectTapListenerOnFailedToReceiveAds(string cause) {
         if (onFailedToReceiveAds != null) {
+            int code = GetErrorNoApplication;
             try {
-                onFailedToReceiveAds(Convert.ToInt32(cause));
+                code = Convert.ToInt32(cause);
             } catch (Exception) {
                 Debug.Log("DIRECTTAP_UNITY Wrapper sends an incorrect cause [" + cause + "]");
                 // An unparsable cause is reported as GetErrorNoApplication.
-                onFailedToReceiveAds(GetErrorNoApplication);
             }
+            onFailedToReceiveAds(code);
         }
     }
 

@@ -42,7 +42,8 @@ public class FishScript : MonoBehaviour
 	{
 		Quaternion q = head.transform.rotation;
 		Vector3 e = q.eulerAngles;
-		float x = e.x;
+		// Angles past 180 read as negative, so opening back up past zero is not taken for closing.
+		float x = (e.x > 180f) ? e.x - 360f : e.x;
 		// The sound plays once on the frame the head's X angle crosses from above 2 degrees to 2
 		// or below, when it closes.
 		if ((headrot > 2.0f) && (x<=2.0f)) {

@@ -34,8 +34,8 @@ public class MagneticScript : MonoBehaviour {
 
 	void OnTriggerEnter(Collider collision) {
 		// removeTime gives a 3-second wait after a drop so the magnet cannot grab the fish again
-		// at once.
-		if (removeTime <= 0f && collision.gameObject.tag == "Magnet") {
+		// at once; a fish already held gets no second joint.
+		if (joint == null && removeTime <= 0f && collision.gameObject.tag == "Magnet") {
 			fishScript.LimitBrake = true;
 			gameObject.AddComponent<ConfigurableJoint> ();
 			joint = gameObject.GetComponent <ConfigurableJoint>();
