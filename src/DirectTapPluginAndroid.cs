@@ -380,7 +380,6 @@ public class DirectTapPluginAndroid : MonoBehaviour {
         public Ads(int typeAds) {
             configuration = new Config();
             this.typeAds = typeAds;
-            this.typeAds = typeAds;
         }
 
         public Ads SetAdNumber(int adNumber) {

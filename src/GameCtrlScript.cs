@@ -173,11 +173,11 @@ public class GameCtrlScript : MonoBehaviour {
 	{
 	}
 	
-	private void DispMenu(bool vidible) {
-		labelImage.gameObject.GetComponent<FadeCtrl>().SetFade(vidible);
-		startButton.gameObject.GetComponent<FadeCtrl>().SetFade(vidible);
-		moreButton.gameObject.GetComponent<FadeCtrl>().SetFade(vidible);
-		otherButton.gameObject.GetComponent<FadeCtrl>().SetFade(vidible);
+	private void DispMenu(bool visible) {
+		labelImage.gameObject.GetComponent<FadeCtrl>().SetFade(visible);
+		startButton.gameObject.GetComponent<FadeCtrl>().SetFade(visible);
+		moreButton.gameObject.GetComponent<FadeCtrl>().SetFade(visible);
+		otherButton.gameObject.GetComponent<FadeCtrl>().SetFade(visible);
 	}
 
 	private void playOk() {
