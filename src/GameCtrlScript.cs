@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class GameCtrlScript : MonoBehaviour {
 
 	private string applicationCode = "YOUR_APPLICATION_CODE";
-	private int orientation = 2;
+	private int orientation = DirectTapPluginAndroid.FullScreenOrientationPortrait;
 	private bool testMode = false;
 
 	public GameObject[] fishPrefab = new GameObject[4];
@@ -85,14 +85,14 @@ public class GameCtrlScript : MonoBehaviour {
 
 			DirectTapPluginAndroid.Starter starter = new DirectTapPluginAndroid.Starter(applicationCode);
 			starter.SetIconSize(100)
-				.SetIconPosition("'top-left'")
+				.SetIconPosition(DirectTapPluginAndroid.IconPositionTopLeft)
 				.SetFullScreenOrientation(orientation)
 				.SetTestMode(testMode)
 				.Start();
 
 			DirectTapPluginAndroid.Icon icon = new DirectTapPluginAndroid.Icon();
 			icon.SetIconNumber(5)
-				.SetIconPosition("'bottom'")
+				.SetIconPosition(DirectTapPluginAndroid.IconPositionBottom)
 				.SetRefreshTimeInterval(10000L)
 				.SetIconSize(75)
 				.Show();
