@@ -40,8 +40,7 @@ public class FishScript : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		Quaternion q = head.transform.rotation;
-		Vector3 e = q.eulerAngles;
+		Vector3 e = head.transform.rotation.eulerAngles;
 		// Angles past 180 read as negative, so opening back up past zero is not taken for closing.
 		float x = (e.x > 180f) ? e.x - 360f : e.x;
 		// The sound plays once on the frame the head's X angle crosses from above 2 degrees to 2

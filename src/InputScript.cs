@@ -19,14 +19,8 @@ public class InputScript : MonoBehaviour {
 	}
 
 	public void UpdateSaoMove (float rdx, float rdy) {
-		float angleX, angleY;
-		Vector3 angle;
-		Quaternion rotUD;
-		
-		rotUD = upDownObject.transform.rotation;
-		angle = rotUD.eulerAngles;
-		angleX = angle.x;
-		angleY = leftRightObject.transform.rotation.eulerAngles.y;
+		float angleX = upDownObject.transform.rotation.eulerAngles.x;
+		float angleY = leftRightObject.transform.rotation.eulerAngles.y;
 		
 		// Euler angles come back as 0 to 360, so 60-180 means tilted past +60 and 180-350 means
 		// past -10; motion going further out is dropped.
